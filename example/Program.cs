@@ -112,19 +112,21 @@ public static class Program
 	static void Print() {
 		Console.WriteLine("== scene " + SceneManager.activeScene);
 		foreach (Component c in Engine.Components()) {
-			string at = c.gameObject.path + ": ", place = "at " + c.transform.position + " turned " + c.transform.rotation;
+			string at = c.gameObject.path + ": ";
 			switch (c) {
 				case Text t: Console.WriteLine(at + t.text); break;
 				case Image i: Console.WriteLine(at + i.color); break;
 				case Camera camera when camera.enabled: Console.WriteLine(at + "camera on"); break;
 				case Renderer r when r.enabled:
 					Console.WriteLine(at + r.material.color + " gloss " + r.material.GetFloat("_Glossiness")
-						+ " metal " + r.material.GetFloat("_Metallic") + (c.transform.parent == null ? " " + place : ""));
+						+ " metal " + r.material.GetFloat("_Metallic") + (c.transform.parent == null ? " " + Place(c.transform) : ""));
 					break;
 				case ColliderScript zone: Console.WriteLine(at + "slow motion " + zone.slowMotion); break;
-				case CarCameras: Console.WriteLine(at + place); break;
-				case FollowScore panel: Console.WriteLine(at + "panel at " + panel.canvas.transform.position + " turned " + panel.canvas.transform.rotation); break;
+				case CarCameras: Console.WriteLine(at + Place(c.transform)); break;
+				case FollowScore panel: Console.WriteLine(at + "panel " + Place(panel.canvas.transform)); break;
 			}
 		}
 	}
+
+	static string Place(Transform t) => "at " + t.position + " turned " + t.rotation;
 }
