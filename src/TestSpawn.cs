@@ -5,7 +5,7 @@ public class TestSpawn : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Copy takes this object's position and rotation; assign car first.
-        Transform clone = Instantiate(car, transform.position, transform.rotation) as Transform;
+        Instantiate(car, transform.position, transform.rotation);
 	}
 	
 	// Update is called once per frame
