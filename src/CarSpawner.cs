@@ -69,9 +69,7 @@ public class CarSpawner : MonoBehaviour
 			// swatch keeps its current alpha.
 			tmp = GameObject.Find("Color" + i);
 			Color color = paintColors[i].color;
-			float alpha = tmp.GetComponent<Image>().color.a;
-			
-			color.a = alpha;
+			color.a = tmp.GetComponent<Image>().color.a;
 			
 			tmp.GetComponent<Image>().color = color;
 		}

@@ -22,10 +22,9 @@ public class FollowScore : MonoBehaviour {
             position.x += x;
             position.y += y;
             position.z += z;
-            // Matching the camera's rotation keeps the panel turned toward it.
-            Quaternion rotation = camera.transform.rotation;
             canvas.transform.position = position;
-            canvas.transform.rotation = rotation;
+            // Matching the camera's rotation keeps the panel turned toward it.
+            canvas.transform.rotation = camera.transform.rotation;
         }
     }
 }
