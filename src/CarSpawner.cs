@@ -47,7 +47,7 @@ public class CarSpawner : MonoBehaviour
 	public float metal, gloss, metalRim, glossRim;
 
 	//Paint
-	public GameObject tmp;
+	public GameObject colorButton;
 	
 
 	void Start () {
@@ -67,11 +67,11 @@ public class CarSpawner : MonoBehaviour
 		for(int i = 0; i < paintColors.Length; i ++) {
 			// Expects scene objects named Color0, Color1, and so on, each with an Image. Each
 			// swatch keeps its current alpha.
-			tmp = GameObject.Find("Color" + i);
+			colorButton = GameObject.Find("Color" + i);
 			Color color = paintColors[i].color;
-			color.a = tmp.GetComponent<Image>().color.a;
+			color.a = colorButton.GetComponent<Image>().color.a;
 			
-			tmp.GetComponent<Image>().color = color;
+			colorButton.GetComponent<Image>().color = color;
 		}
 	}
 
