@@ -7,10 +7,10 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // One class, since the engine's state is shared: the tests run one at a time.
-public class JobTests
+public class GameTests
 {
-	public JobTests() {
-		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), "JobTests.txt"));
+	public GameTests() {
+		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), "GameTests.txt"));
 		PlayerPrefs.DeleteAll();
 		Program.Register();
 	}
